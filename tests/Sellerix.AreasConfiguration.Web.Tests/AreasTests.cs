@@ -19,6 +19,10 @@ public class TestArea : IAreaConfigure, IAreaConfigureServices
     public void Execute(IApplicationBuilder app) => app.Properties["executed"] = true;
 }
 
+public abstract class BaseArea : TestArea;
+
+public class GenericArea<T> : TestArea;
+
 public class AreasTests
 {
     private static WebApplication Build()

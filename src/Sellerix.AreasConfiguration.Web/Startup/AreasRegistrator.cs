@@ -14,14 +14,14 @@ public static class AreasRegistrator
 
         Type type = typeof(IAreaConfigureServices);
         foreach (var registration in asseblies.SelectMany(s => s.GetTypes())
-                     .Where(p => type.IsAssignableFrom(p) && !p.IsInterface).ToArray())
+                     .Where(p => type.IsAssignableFrom(p) && !p.IsAbstract && !p.ContainsGenericParameters).ToArray())
         {
             (Activator.CreateInstance(registration) as IAreaConfigureServices)?.ConfigureServices(services, configuration, environmentName);
         }
 
         type = typeof(IAreaConfigure);
         foreach (var registration in asseblies.SelectMany(s => s.GetTypes())
-                     .Where(p => type.IsAssignableFrom(p) && !p.IsInterface).ToArray())
+                     .Where(p => type.IsAssignableFrom(p) && !p.IsAbstract && !p.ContainsGenericParameters).ToArray())
         {
             services.AddTransient(type, registration);
         }
