@@ -10,17 +10,17 @@ public static class AreasRegistrator
         IConfiguration configuration,
         string environmentName)
     {
-        var asseblies = AppDomain.CurrentDomain.GetAssemblies();
+        var assemblies = AppDomain.CurrentDomain.GetAssemblies();
 
         Type type = typeof(IAreaConfigureServices);
-        foreach (var registration in asseblies.SelectMany(s => s.GetTypes())
+        foreach (var registration in assemblies.SelectMany(s => s.GetTypes())
                      .Where(p => type.IsAssignableFrom(p) && !p.IsAbstract && !p.ContainsGenericParameters).ToArray())
         {
             (Activator.CreateInstance(registration) as IAreaConfigureServices)?.ConfigureServices(services, configuration, environmentName);
         }
 
         type = typeof(IAreaConfigure);
-        foreach (var registration in asseblies.SelectMany(s => s.GetTypes())
+        foreach (var registration in assemblies.SelectMany(s => s.GetTypes())
                      .Where(p => type.IsAssignableFrom(p) && !p.IsAbstract && !p.ContainsGenericParameters).ToArray())
         {
             services.AddTransient(type, registration);
